@@ -20,23 +20,15 @@ public class Destructable : MonoBehaviour {
     void Start () {
         // The renderer is cached for the sprite stages but is not used in the code shown here.
         spriteRend = GetComponent<SpriteRenderer>();
+        curHealth = health;
     }
 	
 	// Update is called once per frame
 	void Update () {
+        // Hit has already spawned the destroyed drops, so only the object is removed here.
         if(curHealth <= 0)
         {
-            foreach (DropScript drop in dropsWhenDestroyed)
-            {
-                for(int i = 0; i < drop.amount; i++)
-                {
-                    float r = Random.Range(0, 1);
-                    if (r > drop.chance)
-                    {
-                        Instantiate(drop.drop, transform);
-                    }
-                }
-            }
+            Destroy(gameObject);
         }
 	}
 
@@ -57,8 +49,8 @@ public class Destructable : MonoBehaviour {
             {
                 for (int i = 0; i < drop.amount; i++)
                 {
-                    float r = Random.Range(0, 1);
-                    if (r > drop.chance)
+                    float r = Random.Range(0f, 1f);
+                    if (r < drop.chance)
                     {
                         // Integer Random.Range excludes the max, so the offset is -10 to 9 units
                         // on each axis.
@@ -77,8 +69,8 @@ public class Destructable : MonoBehaviour {
             {
                 for (int i = 0; i < drop.amount; i++)
                 {
-                    float r = Random.Range(0, 1);
-                    if (r > drop.chance)
+                    float r = Random.Range(0f, 1f);
+                    if (r < drop.chance)
                     {
                         GameObject drp = Instantiate(drop.drop, transform.position + new Vector3(Random.Range(-10, 10), Random.Range(-10, 10), 0), transform.rotation);
                         drp.GetComponent<Rigidbody2D>().velocity = (dir + new Vector2(Random.Range(-1, 1), Random.Range(-1, 1))) * pwr;

@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -119,6 +120,7 @@ public class GateScript : MonoBehaviour
         }
         
         anim.SetBool("Open", true);
+        StartCoroutine(Shake());
         // An open gate drops its collider and uses the deactivated layer so the player can walk
         // through.
         sprite.sortingLayerName = deactivatedSortingLayerName;
@@ -133,8 +135,20 @@ public class GateScript : MonoBehaviour
         }
 
         anim.SetBool("Open", false);
+        StartCoroutine(Shake());
         sprite.sortingLayerName = activatedSortingLayerName;
         coll.enabled = true;
+    }
+
+    /// <summary>
+    /// With doesShake set, the gate shakes for shakingTime seconds, then stands at its start position.
+    /// </summary>
+    IEnumerator Shake()
+    {
+        shaking = doesShake;
+        yield return new WaitForSeconds(shakingTime);
+        shaking = false;
+        transform.position = startPos;
     }
 
     void Shaking()

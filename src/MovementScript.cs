@@ -1,5 +1,4 @@
 using System.Resources;
-using System.Runtime.Remoting.Messaging;
 using UnityEngine;
 
 /// <summary>
@@ -617,6 +616,7 @@ public class MovementScript : MonoBehaviour
         StaticPlayerStats.interacting = true; 
         StaticSpeechScript.talkingStage = 0;
         StaticSpeechScript.speechIsActive = true;
+        StaticSpeechScript.curTalker = curInteractionScript;
         curInteractionScript.buttonLifted = false;
         SwitchState(States.interacting);
     }

@@ -13,7 +13,7 @@ using UnityEngine;
     }
     public Sprite speakerSprite;
     public string speakerName;
-    public Options[] options;
+    public global::Options[] options;
     public string speech;
     public bool endTalk;
     public int nextInteractionStageIs;
