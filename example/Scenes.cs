@@ -110,7 +110,7 @@ public static class Scenes
     static GameObject Sphere(MovementScript player)
     {
         GameObject g = Obj("MagicSphere", player.transform.position.x, player.transform.position.y, null, "MagicSphere");
-        g.Add<Rigidbody2D>();
+        g.Add<Rigidbody2D>(r => r.drag = 2);
         Circle(g, 6, false);
         g.Add<MagicSphere>(s =>
         {

@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -29,6 +30,16 @@ namespace UnityEngine
         /// <summary>Removed at the end of the frame, a GameObject with its children.</summary>
         public static void Destroy(Object obj) => FrameLoop.destroyQueue.Add(obj);
         public static void DestroyImmediate(Object obj) => FrameLoop.Remove(obj);
+
+        /// <summary>Every component of that type on the running scene's active objects.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Component
+        {
+            var found = new List<T>();
+            foreach (GameObject g in FrameLoop.objects)
+                if (FrameLoop.Runs(g))
+                    found.AddRange(g.components.OfType<T>());
+            return found.ToArray();
+        }
 
         public static T Instantiate<T>(T original) where T : Object => Copy(original, null, null, null);
         /// <summary>The copy keeps the original's local position under the given parent.</summary>
