@@ -299,13 +299,14 @@ public static class Scenes
     public static Spikes Spikes(float x, float y)
     {
         GameObject g = Obj("Spikes", x, y);
-        g.Add<SpriteRenderer>();
-        Box(g, 30, 30, true);
+        var sprite = g.Add<SpriteRenderer>();
+        // Authored down, the state the script starts in.
+        Box(g, 30, 30, true).enabled = false;
         return g.Add<Spikes>(s =>
         {
             s.damage = 10; s.knockPwr = 200; s.timeUp = 1; s.timeDown = 1; s.damageHeight = 10;
             s.upSprite = new Sprite { name = "SpikesUp" };
-            s.downSprite = new Sprite { name = "SpikesDown" };
+            s.downSprite = sprite.sprite = new Sprite { name = "SpikesDown" };
         });
     }
 
