@@ -145,13 +145,13 @@ public class CameraController : MonoBehaviour
 
         if (bounds)
         {
-            // The damp uses last step's target before the target is clamped again below.
-            float posX = Mathf.SmoothDamp(transform.position.x, characterPos.x, ref velocity.x, smoothTimex);
-            float posY = Mathf.SmoothDamp(transform.position.y, characterPos.y, ref velocity.y, smoothTimey);
+            // Update sets the target every frame, so it is clamped before the damp.
             // 1.78 approximates a 16:9 aspect, so half the view width is about 1.78 times the
             // orthographic size and the view edges stay inside the zone.
             characterPos = new Vector3(Mathf.Clamp(playerPos.position.x, minCameraPos.x + mainCam.orthographicSize * 1.78f, maxCameraPos.x - mainCam.orthographicSize * 1.78f),
                 Mathf.Clamp(playerPos.position.y, minCameraPos.y + mainCam.orthographicSize, maxCameraPos.y - mainCam.orthographicSize), -10f);
+            float posX = Mathf.SmoothDamp(transform.position.x, characterPos.x, ref velocity.x, smoothTimex);
+            float posY = Mathf.SmoothDamp(transform.position.y, characterPos.y, ref velocity.y, smoothTimey);
             transform.position = new Vector3(posX, posY, -10);
         }
     }
