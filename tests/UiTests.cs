@@ -166,6 +166,16 @@ public class UiTests : SceneTest
         Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.gameObject.name == "SpherePickup");
     }
 
+    static bool Quits(Action exit)
+    {
+        bool quit = false;
+        Action onQuit = () => quit = true;
+        Application.quitting += onQuit;
+        exit();
+        Application.quitting -= onQuit;
+        return quit;
+    }
+
     [Fact]
     public void PauseMenuPausesResumesLoadsAndQuits()
     {
@@ -185,12 +195,7 @@ public class UiTests : SceneTest
         Assert.False(menu.menu.activeSelf);
         Assert.Equal(1, Time.timeScale);
 
-        bool quit = false;
-        Action onQuit = () => quit = true;
-        Application.quitting += onQuit;
-        menu.Exit();
-        Application.quitting -= onQuit;
-        Assert.True(quit);
+        Assert.True(Quits(menu.Exit));
         Scenes.Register();
         menu.Title("Menu");
         Frames(1);
@@ -209,12 +214,7 @@ public class UiTests : SceneTest
         start.Options();
         Assert.True(start.options.activeSelf);
         Assert.False(start.buttons.activeSelf);
-        bool quit = false;
-        Action onQuit = () => quit = true;
-        Application.quitting += onQuit;
-        start.Exit();
-        Application.quitting -= onQuit;
-        Assert.True(quit);
+        Assert.True(Quits(start.Exit));
         start.Start("Level");
         Frames(2);
         Assert.Equal("Level", SceneManager.GetActiveScene().name);
