@@ -42,27 +42,23 @@ public static class Program
     static void Play(int frames, string[] held)
     {
         foreach (string w in held)
-        {
-            string[] axis = w.Split('=');
-            if (axis.Length == 2)
-                Input.SetAxis(axis[0], float.Parse(axis[1], CultureInfo.InvariantCulture));
-            else if (Enum.TryParse(w, out KeyCode key))
-                Input.SetKey(key, true);
-            else
-                Input.SetButton(w, true);
-        }
+            Hold(w, true);
         for (int i = 0; i < frames && !quit; i++)
             FrameLoop.Run(FrameTime);
         foreach (string w in held)
-        {
-            string[] axis = w.Split('=');
-            if (axis.Length == 2)
-                Input.SetAxis(axis[0], 0);
-            else if (Enum.TryParse(w, out KeyCode key))
-                Input.SetKey(key, false);
-            else
-                Input.SetButton(w, false);
-        }
+            Hold(w, false);
+    }
+
+    /// <summary>Holds or releases one word of a line: an axis at its value, a key or a button.</summary>
+    static void Hold(string word, bool on)
+    {
+        string[] axis = word.Split('=');
+        if (axis.Length == 2)
+            Input.SetAxis(axis[0], on ? float.Parse(axis[1], CultureInfo.InvariantCulture) : 0);
+        else if (Enum.TryParse(word, out KeyCode key))
+            Input.SetKey(key, on);
+        else
+            Input.SetButton(word, on);
     }
 
     static string Status()

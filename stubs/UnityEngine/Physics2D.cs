@@ -56,14 +56,14 @@ namespace UnityEngine
         /// where one side at least has a Rigidbody2D.</summary>
         internal static void Step(float dt)
         {
-            var colliders = new List<Collider2D>();
+            var colliders = new List<(Collider2D shape, Rigidbody2D body)>();
             foreach (GameObject g in FrameLoop.objects.ToArray())
             {
                 if (!FrameLoop.Runs(g))
                     continue;
                 foreach (Component c in g.components)
                     if (c is Collider2D col && col.enabled)
-                        colliders.Add(col);
+                        colliders.Add((col, col.GetComponentInParent<Rigidbody2D>()));
                 if (g.GetComponent<Rigidbody2D>() is Rigidbody2D rb)
                 {
                     rb.velocity += rb.force / rb.mass * dt;
@@ -76,8 +76,8 @@ namespace UnityEngine
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
-                    Collider2D a = colliders[i], b = colliders[j];
-                    Rigidbody2D ra = a.GetComponentInParent<Rigidbody2D>(), rb = b.GetComponentInParent<Rigidbody2D>();
+                    var (a, ra) = colliders[i];
+                    var (b, rb) = colliders[j];
                     if ((ra == null && rb == null) || ra == rb)
                         continue;
                     if (Overlap(a, b, out Vector2 point))
