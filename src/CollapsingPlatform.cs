@@ -36,7 +36,7 @@ public class CollapsingPlatform : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // collapsing stays true until respawnTime has passed, so only one collapse coroutine runs
+        // collapsing stays true until the platform is restored, so only one collapse coroutine runs
         // per cycle.
         if (floorScript.playerOn && !collapsing)
         {
@@ -52,10 +52,10 @@ public class CollapsingPlatform : MonoBehaviour
             shake.Play();
         }
         // One jitter every 0.05 s, e.g. collapsTime 1 gives 20 jitters. Integer Random.Range(-1,
-        // 1) returns -1 or 0, so offsets are 0 or -shakingAmount per axis.
+        // 2) returns -1, 0 or 1, so offsets are -shakingAmount, 0 or shakingAmount per axis.
         for(float i=0f; i<collapsTime; i += 0.05f)
         {
-            transform.position = startPos + new Vector3(Random.Range(-1, 1), Random.Range(-1, 1), 0) * shakingAmount;
+            transform.position = startPos + new Vector3(Random.Range(-1, 2), Random.Range(-1, 2), 0) * shakingAmount;
             yield return new WaitForSeconds(0.05f);
         }
         Destroyed();
@@ -77,7 +77,6 @@ public class CollapsingPlatform : MonoBehaviour
         
 
         yield return new WaitForSeconds(respawnTime);
-        collapsing = false;
         Restore();
         yield return new WaitForSeconds(1f);
         sprite.sortingLayerName = "Ground";
@@ -85,7 +84,7 @@ public class CollapsingPlatform : MonoBehaviour
         {
             floorIndicator.SetActive(true);
         }
-
+        collapsing = false;
     }
 
     void Destroyed()

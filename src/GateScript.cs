@@ -157,7 +157,7 @@ public class GateScript : MonoBehaviour
 
         if (shakingTimer >= 0.1f)
         {
-            transform.position = startPos + new Vector3(Random.Range(-1, 1), Random.Range(-1, 1), 0) * shakingAmount;
+            transform.position = startPos + new Vector3(Random.Range(-1, 2), Random.Range(-1, 2), 0) * shakingAmount;
             shakingTimer = 0;
         }
 

@@ -339,7 +339,7 @@ public class MovementScript : MonoBehaviour
         sitTimer = 0f;
         // Any input leaves sitting, but the state only becomes moving once the animator has
         // actually reached Idle, so the stand-up animation finishes first.
-        if (direction.magnitude > .1 || Input.GetButtonDown("Jump") || Input.GetButtonDown("Aiming") || Input.GetButtonDown("Throw"))
+        if (direction.magnitude > .1 || Input.GetButtonDown("Jump") || Input.GetButtonDown("Aiming") || Input.GetButtonDown("Throw") || !anim.GetBool("Sit"))
         {
             print("1");
             anim.SetBool("Sit", false);
@@ -465,8 +465,9 @@ public class MovementScript : MonoBehaviour
 
         jumpTimer += Time.deltaTime; 
         speedVector = Vector2.MoveTowards(speedVector, Vector2.zero, 60 * Time.deltaTime);
-        // Gravity grows with time since the hit, so the knockback arc falls faster and faster.
-        verticalSpeed = verticalSpeed - 50 *jumpTimer;
+        // Gravity grows with time since the hit, so the knockback arc falls faster and faster;
+        // 50 per frame at 60 frames a second.
+        verticalSpeed = verticalSpeed - 50 * 60 *jumpTimer * Time.deltaTime;
         height += verticalSpeed * Time.deltaTime;
 
         if(height <= 0 && overGround)

@@ -212,6 +212,16 @@ public class PlayerTests : SceneTest
         Assert.True(stats.sprite.enabled);
         Assert.True(p.transform.position.x > 5);
         Assert.Equal(MovementScript.States.moving, State(p));
+        // The knockback arc is the same at another frame rate.
+        stats.Hit(10, 200, Vector2.right);
+        Frames(20);
+        float height = p.height;
+        Frames(45);
+        stats.Hit(10, 200, Vector2.right);
+        for (int i = 0; i < 40; i++)
+            FrameLoop.Run(0.01f);
+        Assert.InRange(p.height, height - 3, height + 3);
+        Frames(45);
         stats.Hit(100, 0, Vector2.right);
         Frames(1);
         Assert.Equal(100, StaticPlayerStats.curHP);
