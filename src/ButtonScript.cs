@@ -112,8 +112,7 @@ public class ButtonScript : MonoBehaviour
             sprite.sprite = sprites[1];
             if (tictocSound != null)
             {
-                GameObject tic = Instantiate(tictocSound, transform);
-                curTic = tic;
+                curTic = Instantiate(tictocSound, transform);
                 curTic.GetComponent<TicTocScript>().duration = activatioDuration;
             }
 

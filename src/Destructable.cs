@@ -49,8 +49,7 @@ public class Destructable : MonoBehaviour {
             {
                 for (int i = 0; i < drop.amount; i++)
                 {
-                    float r = Random.Range(0f, 1f);
-                    if (r < drop.chance)
+                    if (Random.Range(0f, 1f) < drop.chance)
                     {
                         // Integer Random.Range excludes the max, so the offset is -10 to 9 units
                         // on each axis.
@@ -69,8 +68,7 @@ public class Destructable : MonoBehaviour {
             {
                 for (int i = 0; i < drop.amount; i++)
                 {
-                    float r = Random.Range(0f, 1f);
-                    if (r < drop.chance)
+                    if (Random.Range(0f, 1f) < drop.chance)
                     {
                         GameObject drp = Instantiate(drop.drop, transform.position + new Vector3(Random.Range(-10, 10), Random.Range(-10, 10), 0), transform.rotation);
                         drp.GetComponent<Rigidbody2D>().velocity = (dir + new Vector2(Random.Range(-1, 1), Random.Range(-1, 1))) * pwr;

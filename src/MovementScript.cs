@@ -520,7 +520,7 @@ public class MovementScript : MonoBehaviour
         {
             // Adds a smoothed step each frame, so holding a direction moves the dot further; the
             // clamp below limits its range.
-            aimPosVector = aimPosVector + Vector3.SmoothDamp(throwVector, (Vector3)(direction * 200f), ref aimVelocity, 0.25f, 500);
+            aimPosVector = aimPosVector + Vector3.SmoothDamp(throwVector, direction * 200f, ref aimVelocity, 0.25f, 500);
         }
 
         aimPosVector = Vector3.ClampMagnitude(aimPosVector, throwingLength * 20);
@@ -695,7 +695,7 @@ public class MovementScript : MonoBehaviour
                 other.GetComponent<FloorScript>().playerOn = true;
                 // Parents the player to the platform while grounded so it rides along;
                 // groundVelocity is kept so a double jump can cancel it.
-                transform.parent = other.transform.parent.transform;
+                transform.parent = other.transform.parent;
                 groundVelocity = other.transform.parent.GetComponent<MovingPlatforms>().currVel;
             }
             else

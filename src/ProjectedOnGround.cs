@@ -17,7 +17,7 @@ public class ProjectedOnGround : MonoBehaviour
         var dir = playerMovement.lastDirection;
         // Eases the dot out to throwingLength * 20 pixels along the last direction, scaled by how
         // far the stick is pushed.
-        aimingDOt.transform.position = Vector3.SmoothDamp(aimingDOt.transform.position, base.transform.position +(Vector3)dir * playerMovement.throwingLength * playerMovement.direction.magnitude * 20, ref velocity, .15f,1000);
+        aimingDOt.transform.position = Vector3.SmoothDamp(aimingDOt.transform.position, transform.position +(Vector3)dir * playerMovement.throwingLength * playerMovement.direction.magnitude * 20, ref velocity, .15f,1000);
         // Lower objects get a higher sorting order, so they draw in front.
         sprite.sortingOrder = -(int)(transform.position.y);
 
