@@ -22,7 +22,7 @@ public class ButtonScript : MonoBehaviour
     public AudioSource returnSound;
     
     private bool isActivated;
-    private bool inOnBool;
+    private bool isOnBool;
     private bool isOn;
     private bool singleTime;
 
@@ -167,7 +167,7 @@ public class ButtonScript : MonoBehaviour
     }
 
     /// <summary>
-    /// OnTriggerStay2D sets inOnBool on physics steps. This samples it every 0.1 s, so isOn means
+    /// OnTriggerStay2D sets isOnBool on physics steps. This samples it every 0.1 s, so isOn means
     /// "touched at least once in the last window" and does not flicker between physics steps.
     /// </summary>
     void IsOnChecker()
@@ -176,14 +176,14 @@ public class ButtonScript : MonoBehaviour
 
         if(extratimer > 0.1f)
         {
-            if (!inOnBool)
+            if (!isOnBool)
             {
                 isOn = false;
             }
-            else if (inOnBool)
+            else if (isOnBool)
             {
                 isOn = true;
-                inOnBool = false;
+                isOnBool = false;
             }
 
             extratimer = 0;
@@ -199,7 +199,7 @@ public class ButtonScript : MonoBehaviour
         // does nothing.
         if (!coll.isTrigger && coll.CompareTag("Player") && StaticPlayerStats.grounded)
         {
-            inOnBool = true;
+            isOnBool = true;
             isActivated = true;
         }
     }

@@ -20,7 +20,7 @@ public class CameraController : MonoBehaviour
     public float smoothTimey;
     public float smoothTimex;
     public float speed;
-    private float timer;
+    private float camSizeVelocity;
     private float sphereTimer;
     private float camSize;
     private bool sphereCamSwitch;
@@ -130,7 +130,7 @@ public class CameraController : MonoBehaviour
 
         // Target size is 220 plus a fifth of the offset. For example, an offset of 300 eases
         // toward 280 over about 0.15 s.
-        camSize = Mathf.SmoothDamp(camSize, 220 + aimPos.magnitude * 0.2f, ref timer, 0.15f);
+        camSize = Mathf.SmoothDamp(camSize, 220 + aimPos.magnitude * 0.2f, ref camSizeVelocity, 0.15f);
         mainCam.orthographicSize = camSize;
     }
 
