@@ -18,7 +18,7 @@ public class Destructable : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
-        // The renderer is cached for the sprite stages but is not used in the code shown here.
+        // The renderer is cached for the sprite stages but is not used yet.
         spriteRend = GetComponent<SpriteRenderer>();
         curHealth = health;
     }

@@ -38,7 +38,7 @@ public class MovementScript : MonoBehaviour
     public bool grounded, overGround, sphereHeld;
     public float jumpingHeight, jumpDur, doubleJumpHeight, leapDur, throwingLength, throwSpeed, timeSlowDown;
     /// <summary>
-    /// isOnBool is only read and cleared in IsOnChecker, nothing shown sets it true.
+    /// isOnBool is only read and cleared in IsOnChecker; nothing sets it true.
     /// </summary>
     bool canInteract, haveDoubleJumped, isOnBool;
 
